@@ -3,7 +3,6 @@
 // button whose label starts with it (R is Reset); Ctrl-C ends it. The log goes to standard error.
 using System;
 using System.Diagnostics;
-using System.Linq;
 using System.Text;
 using UnityEngine;
 
