@@ -351,9 +351,9 @@ public class TileMap : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Picks up to 20 random cells looking for harmony 3. Range(0, WORLD_SIZE-1) gives 0..13, so
-	/// row and column 14 are never chosen. If no such cell is found, the foe still spawns at the
-	/// last cell tried.
+	/// Picks up to 20 random cells looking for harmony 3. Range(0, WORLD_SIZE) gives 0..14, so any
+	/// row and column may be chosen. If no such cell is found, the foe still spawns at the last
+	/// cell tried.
 	/// </summary>
 	public void SpawnEnemy() {
 		if (GameObject.FindGameObjectsWithTag("Creature").Length<MAX_ENEMIES_AT_ONCE) {
@@ -362,8 +362,8 @@ public class TileMap : MonoBehaviour {
 			int cx=0;
 			int cy=0;
 			while (attempts>0 && !enemy_placed) { 
-				cx = Random.Range(0,WORLD_SIZE-1);
-				cy = Random.Range(0,WORLD_SIZE-1);
+				cx = Random.Range(0,WORLD_SIZE);
+				cy = Random.Range(0,WORLD_SIZE);
 			
 			    if (lands[cx,cy].harmony==3) {
 			    	enemy_placed = true;
@@ -386,8 +386,8 @@ public class TileMap : MonoBehaviour {
 
 	/// <summary>
 	/// About half the time a foe damages its own tile by one. If that destroys it, the foe tries up
-	/// to eight random neighbours to flee to, about 70 times in 99. Range(0, Count-1) never picks
-	/// the last neighbour in the list. If none of the picks is standing, the foe is removed.
+	/// to eight random neighbours to flee to, about 70 times in 99. Range(0, Count) may pick any
+	/// neighbour in the list. If none of the picks is standing, the foe is removed.
 	/// </summary>
 	public void FoeAct(GameObject foe) {
 		Creature cs = foe.GetComponent("Creature") as Creature;
@@ -404,7 +404,7 @@ public class TileMap : MonoBehaviour {
         		if (Random.Range(0,99)<70) {
 					List adjacent_coords = GetAdjacentCoords(cs.coords) as List;
 					for (int i=0; i<8; i++) {
-						int[] cxy = (int[])adjacent_coords[Random.Range(0,adjacent_coords.Count-1)];
+						int[] cxy = (int[])adjacent_coords[Random.Range(0,adjacent_coords.Count)];
 						cx = cxy[0];
 						cy = cxy[1];
 						TileData escape = lands[cx,cy];
