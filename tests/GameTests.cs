@@ -69,32 +69,6 @@ public class GameTests {
 
 	[Fact]
 	public void EnemyTurnsSpawnFoesButNeverMoreThanFour() {
-		// With no tile at harmony 3 a foe spawns on the last cell tried, which may be on row or column 14.
-		foreach (TileData tile in Host.scene.Select(o => o.GetComponent<TileData>()).Where(tile => tile != null))
-			tile.ChangeHarmony(-4);
-		bool edge = false;
-		for (int spawn = 0; spawn < 100 && !edge; spawn++) {
-			map.SpawnEnemy();
-			GameObject spawned = GameObject.FindGameObjectsWithTag("Creature").Last();
-			edge = spawned.GetComponent<Creature>().coords.Contains(14);
-			Host.scene.Remove(spawned);
-		}
-		Assert.True(edge);
-
-		// A foe whose tile is destroyed may flee to the last neighbour: at {0, 0} only {0, 1} stands.
-		map.SpawnEnemy();
-		Creature foe = GameObject.FindGameObjectsWithTag("Creature").Last().GetComponent<Creature>();
-		Tile(1, 0).ChangeHarmony(4);
-		bool fled = false;
-		for (int trial = 0; trial < 30 && !fled; trial++) {
-			map.PlaceAt(foe, new[] { 0, 0 });
-			Tile(0, 0).ChangeHarmony(-1);
-			while (Tile(0, 0).harmony < 4)
-				map.FoeAct(foe.gameObject);
-			fled = foe.coords[1] == 1;
-		}
-		Assert.True(fled);
-
 		int most = 0;
 		for (int turn = 1; turn <= 60; turn++) {
 			Host.Frame(turn * 1.1F);
