@@ -261,7 +261,7 @@ public class TileMap : MonoBehaviour {
    		    	bool game_continues = lands[cx,cy].ChangeHarmony(-1);
    		    	if (game_continues) {
    		    		if (lands[cx,cy].harmony==0) {
-						List adjacent_coords = GetAdjacentCoords(new int[] {cx,cy}) as List;
+						List adjacent_coords = GetAdjacentCoords(new int[] {cx,cy});
 						foreach (int[] xy in adjacent_coords) {
 							TileData tile = lands[xy[0],xy[1]];
 							if (tile.harmony==4) {
@@ -402,7 +402,7 @@ public class TileMap : MonoBehaviour {
                 GameObject t = tile.gameObject;
                 Instantiate(fx_evil, t.transform.position + new Vector3(0,0,-0.5F), t.transform.rotation);
         		if (Random.Range(0,99)<70) {
-					List adjacent_coords = GetAdjacentCoords(cs.coords) as List;
+					List adjacent_coords = GetAdjacentCoords(cs.coords);
 					for (int i=0; i<8; i++) {
 						int[] cxy = (int[])adjacent_coords[Random.Range(0,adjacent_coords.Count)];
 						cx = cxy[0];
