@@ -198,8 +198,7 @@ public class TileMap : MonoBehaviour {
     public Vector3 GetWorldCoords(int[] tile_coords) {
         int cx = tile_coords[0];
         int cy = tile_coords[1];
-        Vector3 pos = new Vector3((float)(cx*TILE_SIZE), (float)(cy*TILE_SIZE), (float)FOX_DRAW_Z);
-        return pos;
+        return new Vector3((float)(cx*TILE_SIZE), (float)(cy*TILE_SIZE), (float)FOX_DRAW_Z);
     }
 
 
@@ -331,13 +330,9 @@ public class TileMap : MonoBehaviour {
         return coords_list;
     }
 
-	/// <summary>
-	/// The Hero component fetched here goes unused; the passed-in Hero is moved directly.
-	/// </summary>
 	public void PlaceHeroAt(Hero c, int[] coords) {
 
 
-		Hero cs = c.GetComponent<Hero>();
 		c.SetCoords(coords);
 		c.transform.position = GetWorldCoords(coords);
 	}
@@ -345,8 +340,7 @@ public class TileMap : MonoBehaviour {
 	public void PlaceAt(Creature c, int[] coords) {
 
 
-		Creature cs = c.GetComponent<Creature>();
-		cs.SetCoords(coords);
+		c.SetCoords(coords);
 		c.transform.position = GetWorldCoords(coords);
 	}
 
@@ -454,9 +448,8 @@ public class TileMap : MonoBehaviour {
         cx = Fox_stats.coords[0];
         cy = Fox_stats.coords[1];
         TileData tile = lands[cx,cy];
-        string landname = tile.land_name; 
     	GUI.Box(new Rect(0,0,250,100), "Health: " + Fox_stats.health + "/" + Fox_stats.health_max);
-		GUI.Box(new Rect(0,100,250,100), landname + " (" + tile.terrain + ")" + "\nDamage: " + tile.harmony);
+		GUI.Box(new Rect(0,100,250,100), tile.land_name + " (" + tile.terrain + ")" + "\nDamage: " + tile.harmony);
     	GUI.Box(new Rect(0,200,250,70), "Score: " + score);
     	GUI.Box(new Rect(0,270,250,70), "Dreams: " + Fox_stats.dreams);
     	if (Fox_stats.dreams>5)
