@@ -257,8 +257,8 @@ public class TileMap : MonoBehaviour {
    		    } else if ((string)item =="hero turn") {
    		    	// A true result means the tile was already at harmony 0, so the hero had nothing
    		    	// left to mend here; only then are destroyed neighbours repaired by one step.
-   		    	bool game_continues = lands[cx,cy].ChangeHarmony(-1);
-   		    	if (game_continues) {
+   		    	bool tile_was_whole = lands[cx,cy].ChangeHarmony(-1);
+   		    	if (tile_was_whole) {
    		    		if (lands[cx,cy].harmony==0) {
 						List adjacent_coords = GetAdjacentCoords(new int[] {cx,cy});
 						foreach (int[] xy in adjacent_coords) {
