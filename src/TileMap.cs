@@ -40,7 +40,7 @@ public class TileMap : MonoBehaviour {
     protected TilesetConstants tsc;
 
     /// <summary>
-    /// Filled in but never read by the code shown here.
+    /// Filled in but never read.
     /// </summary>
     protected Hash TERRAIN_COSTS;
     protected double TIMEDELAY_ENEMY = 1;
